@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Net.Mail;
 using System.Security.Cryptography.X509Certificates;
 
-using CSVWriter;
 using ZedGraph;
 
 namespace SysaVan

@@ -307,5 +307,18 @@ namespace SysaVan
             // The differences are absolute, so this is the largest step in either direction.
             return (Stats.Maximum(diffs));
         }
+
+        /// <summary>
+        /// Sample pairs and the neighbours of the last requested x, as Interpolator keeps them.
+        /// </summary>
+        internal struct Data
+        {
+            internal System.Collections.ArrayList X;
+            internal System.Collections.ArrayList Y;
+            internal double Lo;
+            internal double Hi;
+            internal double YLo;
+            internal double YHi;
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace SysaVan
         /// <param name="firstRow"> This is the tag, so make it a string</param>
         /// <param name="convertedValue"> The value is returned as an object</param>
         /// <returns> THe type of the converted value is returned as type</returns>
-        public static Type ConvertStringTN(string value, out object convertedValue, bool firstRow)
+        public static Type ConvertStringTN(this string value, out object convertedValue, bool firstRow)
         {
             //Having first used ConvertString we know that the type will be
             //Either Double or DateTime or String for bool or char
@@ -64,7 +64,7 @@ namespace SysaVan
         /// <summary>
         /// Produce the converted value from the string using the current culture
         /// </summary>
-        public static Type ConvertString(string value, out object convertedValue)
+        public static Type ConvertString(this string value, out object convertedValue)
         {
             //It is now assumed that all arguments are Invariant culture strings
             //Because writing CSV files now uses this culture only

@@ -319,5 +319,18 @@ namespace SysaVan
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The history and settings of a lead-lag filter: last input and output, a gain or ratio,
+		/// and two times.
+		/// </summary>
+		internal struct LeadLagState
+		{
+			internal double X1;
+			internal double Y1;
+			internal double K;
+			internal TimeSpan T1;
+			internal TimeSpan T2;
+		}
 	}
 }

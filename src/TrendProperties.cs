@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
+using Label = System.Windows.Forms.Label;
 #region Other Namespaces
 using ZedGraph;
 #endregion
