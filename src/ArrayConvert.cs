@@ -123,7 +123,7 @@ namespace SysaVan
 			if(s > 0)
 				tmp += head * bars[s - 1];
 
-			if(f < bars.Length - 1)
+			if(f < bars.Length)
 				tmp += tail * bars[f];
 
 			return tmp;

@@ -408,9 +408,9 @@ namespace SysaVan
 			j--;
 			if(array[j] != array[i])
 				return count;
-			diff = j - i;
+			diff = j - i + 1;
 			if(diff >= threshold)
-				count+=diff+1;
+				count+=diff;
 			return count;
 		}
 	}

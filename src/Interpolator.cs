@@ -101,9 +101,9 @@ namespace SysaVan
 
         public double GetY(double xValue)
         {
-            if (data.Lo == double.MinValue && data.Hi == double.MaxValue) return double.NaN;
-
             this.SetupInterpolator(xValue);
+
+            if (data.Lo == double.MinValue && data.Hi == double.MaxValue) return double.NaN;
 
             // Outside the sampled range the nearest end value is returned instead of
             // extrapolating.

@@ -14,7 +14,7 @@ namespace SysaVan
 		{
 			int total = 0;
 			int length;
-			bool alt = false;
+			bool alt = true;
 
 			length = iValue.Length - 1;
 
@@ -25,8 +25,8 @@ namespace SysaVan
 				int n = Convert.ToInt32(iValue.Substring(x,1));
 
 				// Digits are walked from the right, and every second one starting with the
-				// rightmost is left as is. The others are doubled, and their digit sum is taken by
-				// subtracting 9, so 7 becomes 14 and then 5.
+				// rightmost is doubled, since the check digit will stand to its right. A doubled
+				// digit's digit sum is taken by subtracting 9, so 7 becomes 14 and then 5.
 				if(alt == true)
 				{
 					total += (n * 2 > 9 ? (n * 2) - 9 : n * 2);

@@ -179,11 +179,11 @@ namespace SysaVan
 
             //Find the index of the desired percentile
             double rank = (percentile / 100) * (arrayLength - 1);
-            // indexHigh comes from rounding rank rather than adding one. For 5 values and
-            // percentile 37.5, rank is 1.5, so indexLow is 1, indexHigh is 2 and fraction is 0.5,
-            // which gives the midpoint of the second and third sorted values.
+            // indexHigh is the index above rank, its ceiling. For 5 values and percentile 30, rank
+            // is 1.2, so indexLow is 1, indexHigh is 2 and fraction is 0.2, which gives the second
+            // sorted value plus a fifth of the step to the third.
             int indexLow = (int)rank;
-            int indexHigh = (int)Math.Round(rank, MidpointRounding.AwayFromZero);
+            int indexHigh = (int)Math.Ceiling(rank);
             double fraction = rank - indexLow;
             double arrayValLow = arrayCopy[indexLow];
             double arrayValHigh = arrayCopy[indexHigh];
