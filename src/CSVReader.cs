@@ -111,7 +111,7 @@ namespace SysaVan
 					found = true;
 				else if (quotedData && pos == end - 1 && m_curData.EndsWith("'"))
 					found = true;
-				else if (quotedData && m_curData.Substring(pos, 2) == "',")
+				else if (quotedData && pos < end - 1 && m_curData.Substring(pos, 2) == "',")
 					found = true;
 				else
 					pos++;
@@ -120,7 +120,7 @@ namespace SysaVan
 			if (quotedData)
 			{
 				if (pos > end || !m_curData.Substring(pos, 1).StartsWith("'"))
-					throw new FormatException("Invalid quoted data: " + m_curData.Substring(0, pos));
+					throw new FormatException("Invalid quoted data: " + m_curData);
 
 				pos++;
 			}

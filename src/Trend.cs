@@ -113,8 +113,12 @@ namespace SysaVan
 
 		public void Destroy()
 		{
-			// Remove the yaxis:
+			// Remove the yaxis, and move the curves of the later axes down one place with them:
+			int index = graphPane.YAxisList.IndexOf(yAxis);
 			graphPane.YAxisList.Remove(yAxis);
+			foreach (CurveItem item in graphPane.CurveList)
+				if (item.YAxisIndex > index)
+					item.YAxisIndex--;
 
 			// Remove the curve:
 			graphPane.CurveList.Remove(curve);

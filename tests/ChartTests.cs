@@ -111,6 +111,8 @@ public class TrendListTests
 
 		list.Remove("B");
 		Assert.Null(list["B"]);
+		foreach (string name in new[] { "A", "C" })
+			Assert.Equal(name, pane.CurveList[name].GetYAxis(pane).Title.Text);
 		Assert.Equal(2, pane.CurveList.Count);
 		list.Clear();
 		Assert.Equal(0, list.Count);

@@ -68,7 +68,8 @@ public class CsvTests : IDisposable
 	public void BadFilesThrow()
 	{
 		Assert.Throws<Exception>(() => CSVReader.ReadCSVFile(m_file + ".missing", true));
-		Assert.ThrowsAny<Exception>(() => CSVReader.ReadCSVFile(Csv("'abc,1\r\n"), false));
+		foreach (string line in new[] { "'abc,1", "'a'b,c" })
+			Assert.Contains(line, Assert.Throws<FormatException>(() => CSVReader.ReadCSVFile(Csv(line + "\r\n"), false)).Message);
 	}
 
 	[Fact]
