@@ -177,7 +177,7 @@ namespace SysaVan
 
 			// Header names come from the first row even when it has fewer fields than later rows;
 			// extra columns keep default names.
-			if (hdr)
+			if (hdr && data.Count > 0)
 			{
 				foreach (object i in data[0])
 					ds.Add(i.ToString());
@@ -209,7 +209,8 @@ namespace SysaVan
 					typesFound = true;
 				}
 
-				// Without scan, types come from the first data row alone.
+				// Without scan, types come from the first data row alone; a later field past its
+				// columns, or of a type its column can't hold, is left out of the table.
 				if (!scan && typesFound)	// quit looking for types!
 					break;
 			}
@@ -236,7 +237,8 @@ namespace SysaVan
 
 				DataRow dr = dtOut.NewRow();
 				for (int i=0; i < lo.Count; i++)
-					dr[i] = lo[i];
+					if (scan || (i < dt.Count && StringConverter.FindCommonType(dt[i], lo[i].GetType()) == dt[i]))
+						dr[i] = lo[i];
 
 				dtOut.Rows.Add(dr);
 			}

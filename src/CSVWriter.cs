@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Data;
+using System.Globalization;
 
 namespace SysaVan
 {
@@ -33,6 +34,8 @@ namespace SysaVan
             {
                 // Create a writer and open a new output file 
                 writer = new StreamWriter(filename); 
+                // CSVReader ends a line only at CR LF, whatever the platform's own line end is.
+                writer.NewLine = "\r\n";
 
 
                 // Now iterate through all the rows in the data table, building the output line
@@ -41,15 +44,19 @@ namespace SysaVan
                     rowEntry = tempLoopVar_rowEntry;
 
                     // Each value gets a trailing comma, so a row of three columns gives "a,b,c,"
-                    // and every line ends with a comma. Values are written as-is, without quoting
-                    // or escaping.
+                    // and every line ends with a comma. Values are written in the invariant culture
+                    // that CSVReader reads, and one holding a comma or line break is quoted as
+                    // CSVReader reads it: in single quotes, with each quote inside doubled.
                     oaLine = new StringBuilder();
 
                     // Iterate through the columns in each row
                     foreach (DataColumn column in table.Columns)
                     {
                         // Add each item to the line, convert null entry to an empty string.
-                        oaLine.Append(Convert.ToString(rowEntry[column]));
+                        string value = Convert.ToString(rowEntry[column], CultureInfo.InvariantCulture);
+                        if (value.IndexOfAny(new char[] { ',', '\r', '\n' }) >= 0)
+                            value = "'" + value.Replace("'", "''") + "'";
+                        oaLine.Append(value);
 
                         // add the comma seperator entry
                         oaLine.Append(",");

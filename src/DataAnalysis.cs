@@ -116,6 +116,8 @@ namespace SysaVan
 			}            
 			if(bs == -1)
 				return Double.NaN; //They never intersect
+			if(array[bs] == array[bs+1])
+				return bs; // the last bracketing pair equals target on both sides
 
 			// With target 5, array[2]=4 and array[3]=8, the fraction is (5-4)/(8-4)=0.25, giving
 			// 2.25.

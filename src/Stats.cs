@@ -138,10 +138,12 @@ namespace SysaVan
             if (array.Length == 0)
                 throw new ArgumentException("Cannot get the Median of an empty array");
 
-            int arrayLength = array.Length;
-            // The input is sorted on a copy so the caller's array keeps its order.
-            double[] arrayCopy = new double[arrayLength];
-            Array.Copy(array, arrayCopy, arrayLength);
+            // NaN entries are left out, as the other statistics ignore them, and the rest is
+            // sorted on a copy so the caller's array keeps its order.
+            double[] arrayCopy = Array.FindAll(array, d => !double.IsNaN(d));
+            int arrayLength = arrayCopy.Length;
+            if (arrayLength == 0)
+                return double.NaN;
             Array.Sort(arrayCopy);
 
             double median;
@@ -172,9 +174,12 @@ namespace SysaVan
                 throw new ArgumentOutOfRangeException("Cannot get percentile of empty array");
             }
 
-            // The input is sorted on a copy so the caller's array keeps its order.
-            double[] arrayCopy = new double[arrayLength];
-            Array.Copy(array, arrayCopy, arrayLength);
+            // NaN entries are left out, as in Median, and the rest is sorted on a copy so the
+            // caller's array keeps its order.
+            double[] arrayCopy = Array.FindAll(array, d => !double.IsNaN(d));
+            arrayLength = arrayCopy.Length;
+            if (arrayLength == 0)
+                return double.NaN;
             Array.Sort(arrayCopy);
 
             //Find the index of the desired percentile

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace SysaVan
@@ -44,12 +45,12 @@ namespace SysaVan
                 convertedValue = value;
                 return typeof(string);
             }
-            else if (Double.TryParse(value, out newValue))
+            else if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out newValue))
             {
                 convertedValue = newValue;
                 return typeof(double);
             }
-            else if (DateTime.TryParse(value, out newValue2))
+            else if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out newValue2))
             {
                 convertedValue = newValue2;
                 return typeof(DateTime);
@@ -62,7 +63,7 @@ namespace SysaVan
    
         }
         /// <summary>
-        /// Produce the converted value from the string using the current culture
+        /// Produce the converted value from the string using the invariant culture
         /// </summary>
         public static Type ConvertString(this string value, out object convertedValue)
         {
@@ -112,7 +113,7 @@ namespace SysaVan
                 return typeof(UInt64);
             }
 
-           else if (Double.TryParse(value, out newValue2))
+           else if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out newValue2))
             {
                 convertedValue = newValue2;
                 return typeof(double);
@@ -128,7 +129,7 @@ namespace SysaVan
                 convertedValue = newValue10;
                 return typeof(char);
             }
-            else if (DateTime.TryParse(value, out newValue11))
+            else if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out newValue11))
             {
                 convertedValue = newValue11;
                 return typeof(DateTime);
@@ -157,8 +158,9 @@ namespace SysaVan
             {
                 return typeof(string);
             }
-            // For example: byte and int give int; long and ulong give ulong; int and double give
-            // double; bool and int give string; DateTime and DateTime give DateTime.
+            // For example: byte and int give int; byte and ulong give ulong; long and ulong give
+            // double, since a long may be negative; int and double give double; bool and int give
+            // string; DateTime and DateTime give DateTime.
             return dictTypes[typeA][typeB];
         }
 
@@ -193,7 +195,7 @@ namespace SysaVan
                     dictShort.Add(typeof(short), typeof(short));
                     dictShort.Add(typeof(int), typeof(int));
                     dictShort.Add(typeof(long), typeof(long));
-                    dictShort.Add(typeof(ulong), typeof(ulong));
+                    dictShort.Add(typeof(ulong), typeof(double));
                     dictShort.Add(typeof(double), typeof(double));
                     dictShort.Add(typeof(bool), typeof(string));
                     dictShort.Add(typeof(char), typeof(string));
@@ -205,7 +207,7 @@ namespace SysaVan
                     dictInt.Add(typeof(short), typeof(int));
                     dictInt.Add(typeof(int), typeof(int));
                     dictInt.Add(typeof(long), typeof(long));
-                    dictInt.Add(typeof(ulong), typeof(ulong));
+                    dictInt.Add(typeof(ulong), typeof(double));
                     dictInt.Add(typeof(double), typeof(double));
                     dictInt.Add(typeof(bool), typeof(string));
                     dictInt.Add(typeof(char), typeof(string));
@@ -217,7 +219,7 @@ namespace SysaVan
                     dictLong.Add(typeof(short), typeof(long));
                     dictLong.Add(typeof(int), typeof(long));
                     dictLong.Add(typeof(long), typeof(long));
-                    dictLong.Add(typeof(ulong), typeof(ulong));
+                    dictLong.Add(typeof(ulong), typeof(double));
                     dictLong.Add(typeof(double), typeof(double));
                     dictLong.Add(typeof(bool), typeof(string));
                     dictLong.Add(typeof(char), typeof(string));
@@ -229,9 +231,9 @@ namespace SysaVan
                     // float has no row of its own.
                     Dictionary<Type, Type> dictULong = new Dictionary<Type, Type>();
                     dictULong.Add(typeof(byte), typeof(ulong));
-                    dictULong.Add(typeof(short), typeof(ulong));
-                    dictULong.Add(typeof(int), typeof(ulong));
-                    dictULong.Add(typeof(long), typeof(ulong));
+                    dictULong.Add(typeof(short), typeof(double));
+                    dictULong.Add(typeof(int), typeof(double));
+                    dictULong.Add(typeof(long), typeof(double));
                     dictULong.Add(typeof(ulong), typeof(ulong));
                     dictULong.Add(typeof(float), typeof(float));
                     dictULong.Add(typeof(double), typeof(double));

@@ -59,7 +59,10 @@ namespace SysaVan
 		/// <example>tm.Add(new Sample(DateTime.Now, 123));</example>
 		public void Add(Sample sample)
 		{
-			samples.Add(sample);
+			lock (samples)
+			{
+				samples.Add(sample);
+			}
 		}
 
 		/// <summary>
@@ -167,9 +170,12 @@ namespace SysaVan
 		/// </summary>
 		public void Clear()
 		{
-			// Clear takes no lock, unlike the readers, and Compress relies on it running inside
-			// its own lock.
-			samples.Clear();
+			// Clear and Add lock the list like the readers do; Compress calls both inside its own
+			// lock, which the same thread may take again.
+			lock (samples)
+			{
+				samples.Clear();
+			}
 		}
 
 		/// <summary>
@@ -217,9 +223,11 @@ namespace SysaVan
 					series.Add(samples[startIndex + t]);
 				}
 
-				// The field is swapped only after the new list is complete, so a failure while
-				// copying leaves the old series untouched.
-				samples = series; // When all has gone ok.
+				// The list is refilled only after the copy is complete, so a failure while copying
+				// leaves the old series untouched; it stays the same object, so every thread
+				// keeps locking the one list.
+				samples.Clear();
+				samples.AddRange(series); // When all has gone ok.
 			}
 		}
 

@@ -120,8 +120,9 @@ namespace SysaVan
 				if (item.YAxisIndex > index)
 					item.YAxisIndex--;
 
-			// Remove the curve:
+			// Remove the curve and its cursor text:
 			graphPane.CurveList.Remove(curve);
+			HideCursorText();
 		}
 
 		private bool Filter(YAxis YAxis)

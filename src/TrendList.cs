@@ -192,11 +192,11 @@ public class TrendList
 	{
 		HideCursorText();
 
-		// Always reads the first trend, so this throws when the list is empty; the date shown
-		// comes from that trend's nearest point.
-		PointPair pp = ((Trend) _list[0]).GetClosestPP( xPos );
+		// The date shown comes from the first trend's nearest point; an empty list shows the
+		// empty-list text.
+		PointPair pp = _list.Count == 0 ? null : ((Trend) _list[0]).GetClosestPP( xPos );
 		string text;
-		// pp will be null if there are no points on the curve
+		// pp will be null if there are no trends or no points on the curve
 		if ( pp != null )
 		{
 			DateTime day = XDate.XLDateToDateTime( pp.X );

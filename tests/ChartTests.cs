@@ -125,7 +125,8 @@ public class TrendListTests
 	{
 		GraphPane pane = new GraphPane();
 		TrendList list = new TrendList(pane);
-		Assert.ThrowsAny<ArgumentOutOfRangeException>(() => list.ShowCursorText(0, 0));
+		list.ShowCursorLine(0);
+		Assert.Equal("N/A", ((TextObj)pane.GraphObjList[1]).Text);
 		list.AddTrend("A");
 		Exception e = Assert.Throws<Exception>(() => list.Remove("Z"));
 		Assert.Contains("Z", e.Message);

@@ -1,11 +1,30 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using SysaVan;
 using Xunit;
 
 public class CsvTests : IDisposable
 {
+	/// <summary>
+	/// Runs an action under a culture whose decimal separator is a comma.
+	/// </summary>
+	public static void InGermanCulture(Action action)
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
 	readonly string m_file = Path.GetTempFileName();
 
 	public void Dispose()
@@ -46,13 +65,16 @@ public class CsvTests : IDisposable
 	[Fact]
 	public void ReadsTimesAndNumbers()
 	{
-		DataTable table = CSVReader.ReadCSVFileTN(Csv("Time,12\r\n2024-01-02 03:04:05,12.5\r\n2024-01-02 03:05:05,x\r\n"));
+		DataTable table = CSVReader.ReadCSVFileTN(Csv("Time,12\r\n2024-01-02 03:04:05,12.5\r\n2024-01-02 03:05:05,x\r\n2024-01-02 03:06:05,2024-01-03,7\r\n"));
 		Assert.Equal("12", table.Columns[1].ColumnName);
 		Assert.Equal(typeof(DateTime), table.Columns[0].DataType);
 		Assert.Equal(typeof(double), table.Columns[1].DataType);
 		Assert.Equal(new DateTime(2024, 1, 2, 3, 5, 5), table.Rows[1][0]);
 		Assert.Equal(12.5, table.Rows[0][1]);
 		Assert.True(double.IsNaN((double)table.Rows[1][1]));
+		// Without scan a later row's extra field, and a value its column can't hold, are left out.
+		Assert.Equal(2, table.Columns.Count);
+		Assert.Equal(DBNull.Value, table.Rows[2][1]);
 	}
 
 	[Fact]
@@ -83,6 +105,24 @@ public class CsvTests : IDisposable
 		File.WriteAllText(m_file, "old content that is longer than the new file\n\n\n");
 		CSVWriter.WriteCSVFile(m_file, table);
 		Assert.Equal(new[] { "1,x,", "2,," }, File.ReadAllLines(m_file));
+	}
+
+	[Fact]
+	public void WrittenTablesReadBackInAnyCulture()
+	{
+		DataTable table = new DataTable();
+		table.Columns.Add("A", typeof(double));
+		table.Columns.Add("B", typeof(string));
+		table.Rows.Add(2.5, "a, b");
+		table.Rows.Add(-1.25, "c");
+		InGermanCulture(delegate
+		{
+			CSVWriter.WriteCSVFile(m_file, table);
+			table = CSVReader.ReadCSVFile(m_file, false);
+		});
+		Assert.Equal(2, table.Rows.Count);
+		Assert.Equal(new object[] { 2.5, "a, b" }, table.Rows[0].ItemArray);
+		Assert.Equal(-1.25, table.Rows[1][0]);
 	}
 }
 
@@ -123,6 +163,21 @@ public class StringConverterTests
 		Assert.Equal(typeof(double), StringConverter.FindCommonType(typeof(int), typeof(double)));
 		Assert.Equal(typeof(string), StringConverter.FindCommonType(typeof(bool), typeof(int)));
 		Assert.Equal(typeof(DateTime), StringConverter.FindCommonType(typeof(DateTime), typeof(DateTime)));
+	}
+
+	[Fact]
+	public void ReadsInvariantTextInAnyCulture()
+	{
+		CsvTests.InGermanCulture(delegate
+		{
+			object value;
+			Assert.Equal(typeof(double), Convert("2.5", out value));
+			Assert.Equal(2.5, value);
+			Assert.Equal(typeof(DateTime), Convert("01/02/2024 03:04:05", out value));
+			Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), value);
+			"1,234.5".ConvertStringTN(out value, false);
+			Assert.Equal(1234.5, value);
+		});
 	}
 
 	[Fact]
@@ -183,6 +238,23 @@ public class TimeSeriesTests
 		TimeSeries series = Series(15);
 		series.Compress(11);
 		Assert.Equal(14.7333, series[10].Value, 4);
+	}
+
+	[Fact]
+	public void ReadersAndTrimKeepPaceWithAProducer()
+	{
+		TimeSeries series = Series(1);
+		Thread producer = new Thread(delegate ()
+		{
+			for (int i = 0; i < 300000; i++)
+				series.Add(Start, i);
+		});
+		producer.Start();
+		while (producer.IsAlive)
+		{
+			series.Trim(0, 1);
+			series.GetValuesArray();
+		}
 	}
 
 	[Fact]

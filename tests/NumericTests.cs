@@ -127,6 +127,7 @@ public class DataAnalysisTests
 		Assert.Equal(0.5, DataAnalysis.InterpolatePosition(5, peak, false));
 		Assert.Equal(1.5, DataAnalysis.InterpolatePosition(5, peak, true));
 		Assert.Equal(0, DataAnalysis.InterpolatePosition(4, new double[] { 4, 4, 5 }, false));
+		Assert.Equal(1, DataAnalysis.InterpolatePosition(4, new double[] { 0, 4, 4 }, true));
 		Assert.True(double.IsNaN(DataAnalysis.InterpolatePosition(20, peak)));
 		Assert.Equal(3, DataAnalysis.LocateClosest(3, new double[] { 1, 3, 5, 3 }, true));
 		Assert.Equal(-1, DataAnalysis.LocateClosest(3, new double[0], false));
@@ -260,6 +261,9 @@ public class StatsTests
 		Assert.Equal(-1, index);
 		Assert.True(double.IsNaN(Stats.Span(new[] { double.NaN })));
 		Assert.Equal(2, Stats.Mean(new[] { 1, double.NaN, 3 }));
+		Assert.Equal(2, Stats.Median(new[] { 3, double.NaN, 1, 2 }));
+		Assert.Equal(2, Stats.Pecentile(new[] { 3, double.NaN, 1, 2 }, 50));
+		Assert.True(double.IsNaN(Stats.Median(new[] { double.NaN })));
 		Assert.True(double.IsNaN(Stats.Mean(new[] { double.NaN })));
 		Assert.True(double.IsNaN(Stats.StdDev(new[] { 1, double.NaN })));
 	}
