@@ -16,15 +16,3 @@ using System.Runtime.InteropServices;
 
 [assembly: AssemblyFileVersion("0.0.0.0")]
 [assembly: AssemblyVersion("2.1.1.1")]
-
-namespace SysaVan
-{
-	/// <summary>
-	/// Call proxies used by Crc64; each hangs unless key2 XOR key1 has its fixed value.
-	/// </summary>
-	internal static class AssemblyInfo
-	{
-		internal static byte[] Ⴍ(System.Security.Cryptography.HashAlgorithm algorithm, byte[] buffer, int key1, int key2) { while ((key2 ^ key1) != 37) { } return algorithm.ComputeHash(buffer); }
-		internal static long Ⴄ(byte[] value, int startIndex, int key1, int key2) { while ((key2 ^ key1) != 55) { } return BitConverter.ToInt64(value, startIndex); }
-	}
-}

@@ -106,10 +106,5 @@ namespace SysaVan
 
 			return (double[])list.ToArray(typeof(double));
 		}
-
-		/// <summary>
-		/// The encoding Crc64 uses; key2 XOR key1 must be 105, any other value hangs.
-		/// </summary>
-		internal static System.Text.Encoding Ⴈ(int key1, int key2) { while ((key2 ^ key1) != 105) { } return System.Text.Encoding.ASCII; }
 	}
 }

@@ -78,11 +78,6 @@ namespace SysaVan
         table[x] = value;
       }
     }
-
-    /// <summary>
-    /// Encodes s; key2 XOR key1 must be 30, any other value hangs.
-    /// </summary>
-    internal static byte[] Ⴃ(Encoding encoding, string s, int key1, int key2) { while ((key2 ^ key1) != 30) { } return encoding.GetBytes(s); }
     
   }
 }

@@ -2,15 +2,11 @@ using System;
 
 namespace SysaVan {
     public class Crc64 {
-        static Crc64() {
-            IntDouble.Ⴓ();
-        }
-
         public static long ChecksumFromString(string s) {
-            var bytes = Crc16.Ⴃ(Correlation.Ⴈ(257, 360), s, 999, 1017);
+            var bytes = System.Text.Encoding.ASCII.GetBytes(s);
             var crypt = new System.Security.Cryptography.MD5CryptoServiceProvider();
-            var data = AssemblyInfo.Ⴍ(crypt, bytes, 19, 54);
-            long crc = AssemblyInfo.Ⴄ(data, 0, 216, 239);
+            var data = crypt.ComputeHash(bytes);
+            long crc = BitConverter.ToInt64(data, 0);
             // This read needs data to hold at least 16 bytes.
             long look = BitConverter.ToInt64(data, 8);
             // The checksum is the value from the start of data XORed with the eight bytes at

@@ -38,10 +38,5 @@ namespace SysaVan
 			get { return doubleValue; }
 			set { doubleValue = value; }
 		} 	       
-
-		/// <summary>
-		/// Called once by Crc64's static constructor; there is nothing to prepare.
-		/// </summary>
-		internal static void Ⴓ() { }
 	}
 }
