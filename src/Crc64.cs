@@ -6,12 +6,12 @@ namespace SysaVan {
             var bytes = System.Text.Encoding.ASCII.GetBytes(s);
             var crypt = new System.Security.Cryptography.MD5CryptoServiceProvider();
             var data = crypt.ComputeHash(bytes);
-            long crc = BitConverter.ToInt64(data, 0);
+            long low = BitConverter.ToInt64(data, 0);
             // This read needs data to hold at least 16 bytes.
-            long look = BitConverter.ToInt64(data, 8);
+            long high = BitConverter.ToInt64(data, 8);
             // The checksum is the value from the start of data XORed with the eight bytes at
             // offset 8.
-            long result = crc ^ look;
+            long result = low ^ high;
             return result;
         }
         /// <summary>

@@ -126,9 +126,9 @@ namespace SysaVan
         {
             // The intervals are averaged in minutes and converted back, so the result carries the
             // precision of a double number of minutes.
-            double[] miliseconds = ArrayConvert.TimeSpansToMinutes(intervals);
+            double[] minutes = ArrayConvert.TimeSpansToMinutes(intervals);
 
-            double mean = Stats.Mean(miliseconds);
+            double mean = Stats.Mean(minutes);
 
             return TimeSpan.FromMinutes(mean);
         }

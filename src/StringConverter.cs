@@ -19,7 +19,7 @@ namespace SysaVan
         /// <summary>
         /// Guards the one-time build of dictTypes.
         /// </summary>
-        private static object m_Object = new object();
+        private static object m_typeMatrixLock = new object();
         /// <summary>
         /// ConvertString if the trend is being interpreted from a file
         /// Special treatment compared to ConvertString because the rectangle
@@ -35,8 +35,8 @@ namespace SysaVan
             //so assume type is double and try to convert to double (and return bool)
             //if this fails take the type as a DateTime (and return bool)
             //even if that fails then return NaN as a double
-            double newValue;
-            DateTime newValue2;
+            double doubleValue;
+            DateTime dateValue;
 
             // The tag row is kept as text whatever it contains, so a numeric tag is never turned
             // into a number.
@@ -45,14 +45,14 @@ namespace SysaVan
                 convertedValue = value;
                 return typeof(string);
             }
-            else if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out newValue))
+            else if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
             {
-                convertedValue = newValue;
+                convertedValue = doubleValue;
                 return typeof(double);
             }
-            else if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out newValue2))
+            else if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateValue))
             {
-                convertedValue = newValue2;
+                convertedValue = dateValue;
                 return typeof(DateTime);
             }
             else
@@ -73,65 +73,65 @@ namespace SysaVan
             //If DateTime is convertible to double then we will not know that it 
             //is a DateTime and not a Double - and we lose the ht and low frequencies
             //If this is a problem for any reason we will have to make it a property
-            byte newValue;
-            double newValue2;
-            ulong newValue3;
-            long newValue4;
-            int newValue5;
-            short newValue6;
+            byte byteValue;
+            double doubleValue;
+            ulong ulongValue;
+            long longValue;
+            int intValue;
+            short shortValue;
    
-            bool newValue9;
-            char newValue10;
-            DateTime newValue11;
+            bool boolValue;
+            char charValue;
+            DateTime dateValue;
 
             // Order matters: each test takes the narrowest type first, so "200" gives byte, "-5"
             // or "300" gives short (byte rejects both), and "40000" gives int. If the order
             // changes, a column's values come back as wider types than they need.
-            if (Byte.TryParse(value, out newValue))
+            if (Byte.TryParse(value, out byteValue))
             {
-                convertedValue = newValue;
+                convertedValue = byteValue;
                 return typeof(byte);
             }
-            else if (Int16.TryParse(value, out newValue6))
+            else if (Int16.TryParse(value, out shortValue))
             {
-                convertedValue = newValue6;
+                convertedValue = shortValue;
                 return typeof(short);
             }
-            else if (Int32.TryParse(value, out newValue5))
+            else if (Int32.TryParse(value, out intValue))
             {
-                convertedValue = newValue5;
+                convertedValue = intValue;
                 return typeof(int);
             }
-            else if (Int64.TryParse(value, out newValue4))
+            else if (Int64.TryParse(value, out longValue))
             {
-                convertedValue = newValue4;
+                convertedValue = longValue;
                 return typeof(long);
             }
-            else if (UInt64.TryParse(value, out newValue3))
+            else if (UInt64.TryParse(value, out ulongValue))
             {
-                convertedValue = newValue3;
+                convertedValue = ulongValue;
                 return typeof(UInt64);
             }
 
-           else if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out newValue2))
+           else if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue))
             {
-                convertedValue = newValue2;
+                convertedValue = doubleValue;
                 return typeof(double);
             }
 
-            else if (Boolean.TryParse(value, out newValue9))
+            else if (Boolean.TryParse(value, out boolValue))
             {
-                convertedValue = newValue9;
+                convertedValue = boolValue;
                 return typeof(bool);
             }
-            else if (Char.TryParse(value, out newValue10))
+            else if (Char.TryParse(value, out charValue))
             {
-                convertedValue = newValue10;
+                convertedValue = charValue;
                 return typeof(char);
             }
-            else if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out newValue11))
+            else if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateValue))
             {
-                convertedValue = newValue11;
+                convertedValue = dateValue;
                 return typeof(DateTime);
             }
             else
@@ -170,7 +170,7 @@ namespace SysaVan
         {
             // The lock makes concurrent first callers build the table only once. dictTypes is
             // assigned before it is filled, so the null check is only safe inside this lock.
-            lock (m_Object)
+            lock (m_typeMatrixLock)
             {
                 // Every call after the first skips the build and only pays for the lock.
                 if (dictTypes == null)

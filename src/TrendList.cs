@@ -214,8 +214,8 @@ public class TrendList
 		_textCursor.FontSpec.Size = _fontSize;
 		// Left of the X-axis midpoint the label extends rightward, otherwise leftward, keeping it
 		// inside the chart.
-		double firstXPos = (_graphPane.XAxis.Scale.Min + _graphPane.XAxis.Scale.Max) / 2.0;
-		if ( xPos < firstXPos  )
+		double xMid = (_graphPane.XAxis.Scale.Min + _graphPane.XAxis.Scale.Max) / 2.0;
+		if ( xPos < xMid  )
 		{
 			_textCursor.Location.AlignH = AlignH.Left;
 			_textCursor.FontSpec.StringAlignment = StringAlignment.Near;
