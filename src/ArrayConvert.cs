@@ -18,7 +18,7 @@ namespace SysaVan
 
 			for(int x=0;x<array.Length;x++)
 			{
-				bars[x] = (double)array[x];
+				bars[x] = array[x];
 			}
 
 			return bars;

@@ -20,7 +20,6 @@ namespace SysaVan
 
             // Only the data rows are written; column names never appear, so the file has no header
             // line.
-            DataRow rowEntry;
             StringBuilder oaLine;            
             StreamWriter writer = null;
 
@@ -39,10 +38,8 @@ namespace SysaVan
 
 
                 // Now iterate through all the rows in the data table, building the output line
-                foreach (DataRow tempLoopVar_rowEntry in table.Rows) 
+                foreach (DataRow rowEntry in table.Rows) 
                 {
-                    rowEntry = tempLoopVar_rowEntry;
-
                     // Each value gets a trailing comma, so a row of three columns gives "a,b,c,"
                     // and every line ends with a comma. Values are written in the invariant culture
                     // that CSVReader reads, and one holding a comma or line break is quoted as

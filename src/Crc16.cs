@@ -14,7 +14,7 @@ namespace SysaVan
     /// <returns>CRC16 sum</returns>
     public static ushort ChecksumFromString(string s)
     {
-      ushort val = default(ushort);
+      ushort val;
       Crc16 crc = new Crc16();
       // Non-ASCII characters are replaced during encoding, so different strings can give the same
       // checksum.

@@ -392,7 +392,6 @@ namespace SysaVan
 			int i=0;
 			int j;
 			int diff;
-			double val = array[0];
 			for(j=0;j<array.Length;j++)
 			{
 				if(array[j] != array[i])

@@ -57,7 +57,7 @@ namespace SysaVan
             }
             set
             {
-                sequence[index] = (double)value;
+                sequence[index] = value;
             }
         }
         

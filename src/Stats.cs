@@ -287,7 +287,7 @@ namespace SysaVan
 
             double stdev = Stats.StdDev(doubles);
 
-            return TimeSpan.FromMinutes(stdev); ;
+            return TimeSpan.FromMinutes(stdev);
 
         }
 
